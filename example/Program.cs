@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -61,7 +62,7 @@ public static class Program
         {
             //a number is how many frames to run, and the keys are held for the first one
             int frames = 60;
-            KeyCode[] keys = new KeyCode[0];
+            List<KeyCode> keys = new List<KeyCode>();
             string unknown = null;
             foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             {
@@ -71,7 +72,7 @@ public static class Program
                 }
                 else if (Enum.TryParse(word, true, out KeyCode key) && Enum.IsDefined(key))
                 {
-                    keys = keys.Append(key).ToArray();
+                    keys.Add(key);
                 }
                 else
                 {
@@ -88,7 +89,7 @@ public static class Program
             bool running = true;
             for (int frame = 0; frame < frames && running; frame++)
             {
-                running = Engine.RunFrame(frameTime, frame == 0 ? keys : new KeyCode[0]);
+                running = Engine.RunFrame(frameTime, frame == 0 ? keys.ToArray() : new KeyCode[0]);
             }
             Console.WriteLine(State());
             if (!running)

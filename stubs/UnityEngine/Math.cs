@@ -79,7 +79,7 @@ namespace UnityEngine
         public static bool operator ==(Quaternion a, Quaternion b) => Numerics.Quaternion.Dot(a.numerics, b.numerics) > 1 - 1e-6f;
         public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
-        //turns along the shortest arc by at most maxDegreesDelta, and gives to itself once within reach
+        //turns along the shortest arc by at most maxDegreesDelta, and gives to itself once it is within reach
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
             float dot = MathF.Min(MathF.Abs(Numerics.Quaternion.Dot(from.numerics, to.numerics)), 1);
