@@ -66,7 +66,7 @@ namespace UnityEngine
             //a copy, since the scripts add objects while it runs
             foreach (GameObject gameObject in GameObject.loaded.ToArray())
             {
-                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToArray())
+                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>())
                 {
                     if (gameObject.activeInHierarchy)
                     {
