@@ -50,7 +50,7 @@ public class PlayerMover : MonoBehaviour
     float maxMoveRatePerSecond = 2.0f;
 
     //remembers jump force
-    private float jumpImpulse = 0.5f;
+    private float jumpImpulse = 30.0f;
     /// <summary>
     /// Jump uses height and groundLevel in the child's local space. groundLevel stays 0 because
     /// nothing assigns it.
@@ -60,7 +60,7 @@ public class PlayerMover : MonoBehaviour
     private float groundLevel;
 
     //gravity rate for each frame in jump state
-    private float gravity = -5.0f;
+    private float gravity = -300.0f;
 
     //squash factor while on land
     private float squashFactor = 0.6f;
@@ -203,12 +203,12 @@ public class PlayerMover : MonoBehaviour
 
                 break;
 
-            // Height grows by a fixed amount each frame while gravity is scaled by deltaTime, so
-            // the jump is higher and longer at higher frame rates.
+            // Height and force both change by deltaTime, so the jump is about as high and long at
+            // any frame rate.
             case (eMoveState.JUMP):
 
                 //rise based off current upward force
-                height += currentJumpForce;
+                height += currentJumpForce * Time.deltaTime;
 
                 //apply gravity per frame to slow the rise and speed up the fall
                 currentJumpForce += gravity * Time.deltaTime;
@@ -421,7 +421,7 @@ public class PlayerMover : MonoBehaviour
         //store jump force
         currentJumpForce = this.jumpImpulse;
 
-        //start height at 0 - so we rise up to jumpImpulse
+        //start height at 0 - so we rise at jumpImpulse units per second
         height = 0;
     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -48,6 +49,19 @@ public class GameTests
             Assert.True(frame < 20, "the cube did not land");
             Run(1);
         }
+    }
+
+    //jumps at the given frame time and returns the cube's highest point, once it is back to rest
+    static float JumpPeak(float deltaTime)
+    {
+        float peak = 0;
+        Engine.RunFrame(deltaTime, KeyCode.Space);
+        for (int frame = 0; frame * deltaTime < 1; frame++)
+        {
+            Engine.RunFrame(deltaTime);
+            peak = Math.Max(peak, Cube.localPosition.y);
+        }
+        return peak;
     }
 
     static void AssertNear(Vector3 expected, Vector3 actual)
@@ -115,6 +129,14 @@ public class GameTests
         Assert.Equal(1, Player.localScale.y);
         AssertNear(start, Player.position);
         Assert.Empty(Squares);
+    }
+
+    [Fact]
+    public void TheJumpIsAsHighAtAHigherFrameRate()
+    {
+        float peak = JumpPeak(frameTime);
+        Assert.InRange(peak, 1, 2);
+        Assert.InRange(JumpPeak(frameTime / 4), peak - 0.25f, peak);
     }
 
     [Fact]
