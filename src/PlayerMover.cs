@@ -374,13 +374,13 @@ public class PlayerMover : MonoBehaviour
     void placeSquare()
     {
         //make a new instance of the square prefab
-        GameObject wowzers = GameObject.Instantiate(squarePrefab, null);
+        GameObject square = GameObject.Instantiate(squarePrefab, null);
 
         //set its y value above the ground a bit (so it doesn't fight the ground for spot)
         Vector3 position = this.transform.position;
         // Fixed world height, so it ignores the parent's y, including any squash offset.
         position.y = 0.05f;
-        wowzers.transform.position = position;
+        square.transform.position = position;
 
         //turn off the instructions gameObject
         instructions.SetActive(false);
