@@ -100,9 +100,9 @@ public class GameTests
             Run(40, key);
             Assert.Null(GameObject.Find("Instructions"));
             AssertNear(new Vector3(cell.x, 0.05f, cell.z), Squares.Last().transform.position);
-            (AudioSource source, float played) = Assert.Single(AudioSource.played);
+            (AudioSource source, float playedPitch) = Assert.Single(AudioSource.played);
             Assert.Same(stepSound, source);
-            Assert.InRange(played, pitch - 0.025f, pitch + 0.025f);
+            Assert.InRange(playedPitch, pitch - 0.025f, pitch + 0.025f);
         }
         Assert.Equal(4, Squares.Length);
     }
