@@ -15,10 +15,10 @@ public class GameTests
     //each arrow key with its step, its facing about y and the base pitch of its step sound
     static readonly (KeyCode key, Vector3 step, float facing, float pitch)[] directions =
     {
-        (KeyCode.LeftArrow, new Vector3(-1, 0, 0), -90, 1.1f),
-        (KeyCode.RightArrow, new Vector3(1, 0, 0), 90, 1.0f),
-        (KeyCode.UpArrow, new Vector3(0, 0, 1), 0, 1.2f),
-        (KeyCode.DownArrow, new Vector3(0, 0, -1), 180, 0.9f)
+        (KeyCode.LeftArrow, -Vector3.right, -90, 1.1f),
+        (KeyCode.RightArrow, Vector3.right, 90, 1.0f),
+        (KeyCode.UpArrow, Vector3.forward, 0, 1.2f),
+        (KeyCode.DownArrow, -Vector3.forward, 180, 0.9f)
     };
 
     static Transform Player => GameObject.Find("PlayerController").transform;
@@ -145,7 +145,7 @@ public class GameTests
         Vector3 start = Player.position;
         Run(10, KeyCode.LeftArrow);
         Run(30, KeyCode.UpArrow, KeyCode.Space);
-        Vector3 rolled = start + new Vector3(-1, 0, 0);
+        Vector3 rolled = start - Vector3.right;
         AssertNear(rolled, Player.position);
         Assert.Equal(0, Cube.localPosition.y);
 
